@@ -343,15 +343,14 @@ namespace FileDialogRunner2
 			{
 				fd.FileName = this.FileNameDisplay.Text;
 			}
-			// FilterIndex is read only when a filter is given. Convert.ToInt32 throws
-			// FormatException for non-numeric text such as "a" and OverflowException for values
-			// past Int32 range, and the handler does not catch either.
+			// FilterIndex is read only when a filter is given; text that is not an Int32, such as
+			// "a", leaves the dialog's own index.
 			if (! this.Filter.Text.Equals(string.Empty))
 			{
 				fd.Filter = this.Filter.Text;
 				// The default filter "Text File (*.txt)|*.txt|All Files (*.*)|*.*" holds two
 				// description/pattern pairs, so index 1 picks *.txt and 2 picks *.*.
-				fd.FilterIndex = System.Convert.ToInt32(this.FilterIndex.Text);
+				fd.FilterIndex = System.Int32.TryParse(this.FilterIndex.Text, out int filterIndex) ? filterIndex : fd.FilterIndex;
 			}
 			fd.FastSearch = this.FastSearch.Checked;
 			fd.IconNegative = this.IconNegative.Checked;
@@ -379,8 +378,7 @@ namespace FileDialogRunner2
 			{
 				System.Windows.Forms.MessageBox.Show(fd.DialogResult.ToString());
 			}
-			// Dispose runs only when no earlier step throws; a bad FilterIndex or a throwing
-			// ShowDialog skips it.
+			// Dispose runs only when no earlier step throws; a throwing ShowDialog skips it.
 			fd.Dispose();
 		}
 
@@ -400,7 +398,7 @@ namespace FileDialogRunner2
 			if (! this.Filter.Text.Equals(string.Empty))
 			{
 				fd.Filter = this.Filter.Text;
-				fd.FilterIndex = System.Convert.ToInt32(this.FilterIndex.Text);
+				fd.FilterIndex = System.Int32.TryParse(this.FilterIndex.Text, out int filterIndex) ? filterIndex : fd.FilterIndex;
 			}
 			fd.FastSearch = this.FastSearch.Checked;
 			fd.IconNegative = this.IconNegative.Checked;

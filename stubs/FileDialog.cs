@@ -93,7 +93,10 @@ namespace SmartPDA.Windows.Forms
 
 		protected override void AddFiles(string dir)
 		{
-			string pattern = string.IsNullOrEmpty(this.Filter) ? "*" : this.Filter.Split('|')[this.FilterIndex * 2 - 1];
+			string[] filters = string.IsNullOrEmpty(this.Filter) ? new string[] { string.Empty, "*" } : this.Filter.Split('|');
+			// An index outside the filter's pairs takes the first pair.
+			int index = this.FilterIndex >= 1 && this.FilterIndex <= filters.Length / 2 ? this.FilterIndex : 1;
+			string pattern = filters[index * 2 - 1];
 			System.Collections.Generic.List<string> files = new System.Collections.Generic.List<string>();
 			foreach (string mask in pattern.Split(';'))
 			{

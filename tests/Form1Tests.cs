@@ -72,8 +72,14 @@ namespace FileDialogRunner2.Tests
 				}
 			};
 			timer.Start();
-			this.form.Menu.MenuItems[1].MenuItems[item].PerformClick();
-			timer.Dispose();
+			try
+			{
+				this.form.Menu.MenuItems[1].MenuItems[item].PerformClick();
+			}
+			finally
+			{
+				timer.Dispose();
+			}
 			if (error != null)
 			{
 				throw new Exception("step failed", error);
@@ -167,6 +173,13 @@ namespace FileDialogRunner2.Tests
 			this.Box("FilterIndex").Text = "2";
 			this.Run(0, d => listed = Names(d));
 			Assert.Equal(new[] { "..", "sub", "a.txt", "b.log" }, listed);
+			// An index that is not a number, or past the filter's pairs, lists the first pair.
+			foreach (string index in new[] { "a", "3" })
+			{
+				this.Box("FilterIndex").Text = index;
+				this.Run(0, d => listed = Names(d));
+				Assert.Equal(new[] { "..", "sub", "a.txt" }, listed);
+			}
 			File.WriteAllText(Path.Combine(this.dir, "c"), "c");
 			this.Box("Filter").Text = string.Empty;
 			this.Run(0, d => listed = Names(d));
@@ -256,6 +269,7 @@ namespace FileDialogRunner2.Tests
 		[Fact]
 		public void SaveTakesNewName()
 		{
+			this.Box("FilterIndex").Text = "99999999999";
 			this.Run(1, d =>
 			{
 				NameBox(d).Text = "new.txt";
